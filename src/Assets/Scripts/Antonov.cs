@@ -1,0 +1,123 @@
+using UnityEngine;
+using System.Collections;
+
+public class Antonov: Aircraft {
+	
+	public Transform[] propeller;
+	
+	
+	void Start () {
+		aircraftType =3;
+	}
+
+	public GameObject animObject;
+	public AudioSource landingGearSound;
+	
+	public ParticleSystem dustGroundA;
+	public ParticleSystem dustGroundB;
+	
+	float closeState;
+	float deployTimer;
+	bool targetWHeelDown;
+	
+	public override void customInit () {
+		landingGearSound = Main.instance.soundHandler.setAudioSource(Main.instance.soundHandler.landingGear, gameObject);
+		landingGearSound.playOnAwake = false;
+		landingGearSound.maxDistance = 100;
+		landingGearSound.rolloffMode = AudioRolloffMode.Linear;
+		
+		fixedWheel = false;
+		animObject.animation["Base Stack"].speed =0;
+		closeState = animObject.animation.clip.length;
+		if (isLanded) {
+			animObject.animation["Base Stack"].time =0;
+			wheelDown = true;
+		} else {
+			animObject.animation["Base Stack"].time =closeState;
+			wheelDown = false;
+		}
+		targetWHeelDown = wheelDown;
+		animObject.animation.Play();
+		if (wheelDown) {
+				Main.instance.gameScreen.HUD.landingGearStateTxt.text = "ON";
+		} else {
+			Main.instance.gameScreen.HUD.landingGearStateTxt.text = "OFF";
+		}
+		Main.instance.gameScreen.HUD.landingGearStateTxt.color = Color.green;
+		
+		base.customInit ();
+	}
+	
+	
+	// Update is called once per frame
+	void Update () {
+		
+		foreach (Transform t in propeller) {
+			t.Rotate(Vector3.back* Mathf.Min(60, rigidbody.velocity.magnitude*2));
+			engineSound.volume = Mathf.Clamp01(rigidbody.velocity.magnitude/minFowardSpeed)*(Main.instance.soundHandler.sfxVol);
+		}
+		
+		
+		
+		if (deployTimer> 0) {
+			deployTimer-= Time.deltaTime;
+			if (deployTimer <= 0) {
+				wheelDown = targetWHeelDown;
+				animObject.animation["Base Stack"].speed =0;
+				if (wheelDown) {
+					animObject.animation["Base Stack"].time =0;
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear down! Ready to land pilot!",0);
+					
+				} else {
+					animObject.animation["Base Stack"].time =closeState;
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear up!",0);
+					
+				}
+				if (wheelDown) {
+					Main.instance.gameScreen.HUD.landingGearStateTxt.text = "ON";
+				} else {
+					Main.instance.gameScreen.HUD.landingGearStateTxt.text = "OFF";
+				}
+			}
+			Main.instance.activeMission.forceWheelTimer = 0.3f;
+		} else if (!isLanded && wheelDown) {
+			Main.instance.activeMission.forceWheelTimer = 0.1f;
+		}
+		
+		
+	}
+	
+	public override void customShowLandingDust () {
+		if (!inWater) {
+			dustGroundA.enableEmission = true;
+			dustGroundB.enableEmission = true;
+		}
+		
+		base.customShowLandingDust ();
+	}
+	
+	public override void customHideLandingDust () {
+		dustGroundA.enableEmission = false;
+		dustGroundB.enableEmission = false;
+		base.customShowLandingDust ();
+	}
+	
+	public override void landingGearToggle () {
+		if (!isLanded && state == NORMAL) {
+			targetWHeelDown =!targetWHeelDown;
+			if (targetWHeelDown) {
+				deployTimer = closeState;
+				animObject.animation["Base Stack"].speed =-1;
+				animObject.animation["Base Stack"].time = closeState;
+			} else {
+				deployTimer = closeState;
+				animObject.animation["Base Stack"].speed =1;
+				animObject.animation["Base Stack"].time =0;
+			}
+			landingGearSound.Play();
+			animObject.animation.Play();
+			base.landingGearToggle ();
+		}
+	}
+	
+}
