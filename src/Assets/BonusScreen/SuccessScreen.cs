@@ -81,21 +81,21 @@ public class SuccessScreen : MonoBehaviour {
 					
 				}
 			break;
-			case Aircraft.COMMERCIAL:
+			case Aircraft.AIRLINER:
 				if(Main.instance.levelSelect.isCampaign && Main.instance.levelSelect.levelSelected==Main.instance.airlinerCompleted){
 					Main.instance.airlinerCompleted++;
 					PlayerPrefs.SetInt("airlinerCompleted",Main.instance.airlinerCompleted);
 					Main.instance.levelSelect.updateCompleted();
 				}
 			break;
-			case Aircraft.CARGO:
+			case Aircraft.ANTONOV:
 				if(Main.instance.levelSelect.isCampaign && Main.instance.levelSelect.levelSelected==Main.instance.cargoCompleted){
 					Main.instance.cargoCompleted++;
 					PlayerPrefs.SetInt("cargoCompleted",Main.instance.cargoCompleted);
 					Main.instance.levelSelect.updateCompleted();
 				}
 			break;
-			case Aircraft.PRIVATE:
+			case Aircraft.PRIVATE_PLANE:
 				if(Main.instance.levelSelect.isCampaign && Main.instance.levelSelect.levelSelected==Main.instance.privateCompleted){
 					Main.instance.privateCompleted++;
 					PlayerPrefs.SetInt("privateCompleted",Main.instance.privateCompleted);

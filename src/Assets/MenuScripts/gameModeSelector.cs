@@ -20,7 +20,7 @@ public class gameModeSelector : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		switch(aircraftType){
-			case Aircraft.PRIVATE:
+			case Aircraft.PRIVATE_PLANE:
 				titleTxt.text="Private Plane";
 				icon.SetSprite(26);
 			break;
@@ -28,11 +28,11 @@ public class gameModeSelector : MonoBehaviour {
 				titleTxt.text="Helicopter";
 				icon.SetSprite(25);
 			break;
-			case Aircraft.COMMERCIAL:
+			case Aircraft.AIRLINER:
 				titleTxt.text="Commercial Plane";
 				icon.SetSprite(24);
 			break;
-			case Aircraft.CARGO:
+			case Aircraft.ANTONOV:
 				
 				titleTxt.text="Cargo Plane";
 				icon.SetSprite(23);

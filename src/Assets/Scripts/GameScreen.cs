@@ -121,21 +121,21 @@ public class GameScreen : MonoBehaviour {
 		float timeForRing = 100;
 		
 		switch (aircraftType) {
-		case Main.JETPLANE:
+		case Aircraft.AIRLINER:
 			result.mainAircraft = airliner;
 			airportOptions = airlinerLandings;
 			baseReward = 300;
 			rewardDistance = 0.07f; 
 			timeForRing = 600;
 			break;
-		case Main.ANTONOV:
+		case Aircraft.ANTONOV:
 			baseReward = 400;
 			rewardDistance = 0.12f;
 			timeForRing = 700;
 			result.mainAircraft = antonov;
 			airportOptions= antonovLandings;
 			break;
-		case Main.HELICOPTER:
+		case Aircraft.HELICOPTER:
 			baseReward = 50;
 			rewardDistance = 0.1f; 
 			timeForRing = 70;

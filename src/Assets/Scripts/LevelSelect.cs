@@ -13,7 +13,7 @@ public class LevelSelect : MonoBehaviour {
 	public tk2dTextMesh gameModeTxt;
 	public GameObject moreFlightObject;
 	
-	public int aircraftMode = Main.PRIVATE_PLANE;
+	public int aircraftMode = Aircraft.PRIVATE_PLANE;
 	public int addRequirement;
 
 	
@@ -44,13 +44,13 @@ public class LevelSelect : MonoBehaviour {
 		holder.transform.position = holderPos;
 		
 		switch (aircraftMode) {
-		case Main.PRIVATE_PLANE:
+		case Aircraft.PRIVATE_PLANE:
 			gameModeTxt.text = "Private Plane";
 			break;
-		case Main.JETPLANE:
+		case Aircraft.AIRLINER:
 			gameModeTxt.text = "Commercial Plane";
 			break;
-		case Main.ANTONOV:
+		case Aircraft.ANTONOV:
 			gameModeTxt.text = "Cargo Plane";
 			break;
 		default:
@@ -90,15 +90,15 @@ public class LevelSelect : MonoBehaviour {
 			int numComplete= 0;
 			MissionObject[] missions;
 			switch (aircraftMode) {
-			case Main.JETPLANE:
+			case Aircraft.AIRLINER:
 				numComplete = Main.instance.airlinerCompleted;
 				missions = Main.instance.jetplaneMissions;
 				break;
-			case Main.ANTONOV:
+			case Aircraft.ANTONOV:
 				numComplete = Main.instance.cargoCompleted;
 				missions = Main.instance.antonovMissions;
 				break;
-			case Main.HELICOPTER:
+			case Aircraft.HELICOPTER:
 				numComplete = Main.instance.heliCompleted;
 				missions = Main.instance.heliMissions;
 				break;
@@ -159,13 +159,13 @@ public class LevelSelect : MonoBehaviour {
 			int numComplete= 0;
 			
 			switch (aircraftMode) {
-			case Main.JETPLANE:
+			case Aircraft.AIRLINER:
 				numComplete = Main.instance.airlinerCompleted;
 				break;
-			case Main.ANTONOV:
+			case Aircraft.ANTONOV:
 				numComplete = Main.instance.cargoCompleted;
 				break;
-			case Main.HELICOPTER:
+			case Aircraft.HELICOPTER:
 				numComplete = Main.instance.heliCompleted;
 				break;
 			default:

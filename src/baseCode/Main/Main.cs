@@ -1,10 +1,12 @@
 using UnityEngine;
 
-using AVAndroidInterface;
+using static AVAndroidInterface;
 	
 public class Main : MonoBehaviour {
 
 	public static Main instance;
+	
+	public const int GAME_MODE_CAMPAIGN = 0, GAME_MODE_RANDOM = 1, GAME_MODE_FREE = 2;
 	
 	public GamePad 		gamePad;
 	public MoreGamesPage	 			moreGames;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
@@ -37,5 +38,46 @@ public class AdvertData
 	void Update ()
 	{
 		
+	}
+}
+
+// Reads the house advert list from the advert server (url) and hands out the active adverts of a slot.
+public class InHouseAds : MonoBehaviour
+{
+	public static InHouseAds instance;
+	public string url;
+	public bool ready;
+	public List<AdvertData> adverts = new List<AdvertData> ();
+
+	void Awake ()
+	{
+		instance = this;
+	}
+
+	public void GetXMLFromServer ()
+	{
+		try
+		{
+			List<AdvertData> read = new List<AdvertData> ();
+			using (XmlReader data = XmlReader.Create (url))
+			{
+				while (data.ReadToFollowing ("advert"))
+				{
+					AdvertData advert = new AdvertData ();
+					advert.parse (data);
+					read.Add (advert);
+				}
+			}
+			adverts = read;
+			ready = true;
+		} catch (System.Exception e)
+		{
+			Debug.Log ("House adverts not read: " + e.Message);
+		}
+	}
+
+	public List<AdvertData> getAdverts (string slot)
+	{
+		return adverts.FindAll (advert => advert.slot == slot && advert.active == 1);
 	}
 }
