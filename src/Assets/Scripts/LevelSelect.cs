@@ -224,12 +224,14 @@ public class LevelSelect : MonoBehaviour {
 	
 	void changeMode () {
 		isCampaign = !isCampaign;
+		rebuild ();
 		init ();
 	}
 	
 	void changeAircraft () {
 		aircraftMode =(aircraftMode+1)%4;
 		
+		rebuild ();
 		init ();
 	}
 	
