@@ -79,6 +79,7 @@ namespace UnityEngine
 				delayed.Remove (d);
 				Object.Destroy (d.Value);
 			}
+			all.RemoveAll (g => g.destroyed);
 		}
 
 		static void Phase (List<MonoBehaviour> live, string message)
@@ -91,9 +92,9 @@ namespace UnityEngine
 		// Components of live, active, non-prefab objects.
 		internal static IEnumerable<T> Live<T> () where T : Component
 		{
-			foreach (GameObject go in all.ToList ())
-				if (!go.destroyed && go.activeInHierarchy && !go.inPrefab)
-					foreach (Component c in go.components.ToList ())
+			for (int i = 0; i < all.Count; i++)
+				if (!all [i].destroyed && all [i].activeInHierarchy && !all [i].inPrefab)
+					foreach (Component c in all [i].components.ToArray ())
 						if (c is T t)
 							yield return t;
 		}

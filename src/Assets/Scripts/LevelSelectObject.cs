@@ -58,6 +58,7 @@ public class LevelSelectObject : MonoBehaviour {
 			rewardText.text = "Rewards:\n"+mission.flightReward+" Flight Time";
 			
 		} else {
+			isUnlocked = false;
 			locked.SetActive(true);
 			requirementText.text = "Required:\n"+mission.flightRequirement+" Flight Time";
 		}
