@@ -101,23 +101,21 @@ namespace UnityEngine
 						HoldOnTop (a, ra, b, rb);
 						HoldOnTop (b, rb, a, ra);
 					}
-					if (!Overlap (a.bounds, b.bounds, trigger ? 0 : contactSlop))
-						continue;
-					now.Add ((a, b));
-					if (contacts.Contains ((a, b)))
-						continue;
-					if (trigger) {
-						Tell (a, ra, "OnTriggerEnter", b);
-						Tell (b, rb, "OnTriggerEnter", a);
-					} else {
-						Tell (a, ra, "OnCollisionEnter", Hit (a, b));
-						Tell (b, rb, "OnCollisionEnter", Hit (b, a));
-					}
+					if (Overlap (a.bounds, b.bounds, trigger ? 0 : contactSlop))
+						now.Add ((a, b));
 				}
 			foreach ((BoxCollider a, BoxCollider b) in contacts.Where (p => !now.Contains (p) && p.Item1 && p.Item2 && !p.Item1.isTrigger && !p.Item2.isTrigger)) {
 				Tell (a, a.attachedRigidbody, "OnCollisionExit", Hit (a, b));
 				Tell (b, b.attachedRigidbody, "OnCollisionExit", Hit (b, a));
 			}
+			foreach ((BoxCollider a, BoxCollider b) in now.Where (p => !contacts.Contains (p)))
+				if (a.isTrigger || b.isTrigger) {
+					Tell (a, bodies [a], "OnTriggerEnter", b);
+					Tell (b, bodies [b], "OnTriggerEnter", a);
+				} else {
+					Tell (a, bodies [a], "OnCollisionEnter", Hit (a, b));
+					Tell (b, bodies [b], "OnCollisionEnter", Hit (b, a));
+				}
 			contacts = now;
 		}
 

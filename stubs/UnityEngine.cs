@@ -32,6 +32,7 @@ namespace UnityEngine
 			GUI.labels.Clear ();
 			GUI.click = null;
 			Time.time = 0;
+			PlayerPrefs.loaded = null;
 			loading = true;
 		}
 
@@ -573,7 +574,7 @@ namespace UnityEngine
 	{
 		public static string path = "playerprefs.txt";
 		static Dictionary<string, int> values;
-		static string loaded;
+		internal static string loaded;
 
 		static Dictionary<string, int> Values {
 			get {

@@ -49,11 +49,13 @@ public class Play
 		return done ();
 	}
 
-	// Puts the flying aircraft just above an airport's runway, heading along it, wheels down.
+	// Lifts the aircraft from its spawn runway to 30 m above an airport's runway, heading along it, throttle and nose down.
 	protected void OverRunway (AirportData airport)
 	{
-		aircraft.transform.position = airport.spawnPos.position + airport.spawnPos.forward * 60 + Vector3.up * 3;
+		Do ("pad right 0 -1", "pad left 0 -1");
+		aircraft.transform.position = airport.spawnPos.position + airport.spawnPos.forward * 60 + Vector3.up * 30;
 		aircraft.transform.rotation = airport.spawnPos.rotation;
+		Do ("wait 0.1");
 	}
 
 	protected void TakeOff ()
