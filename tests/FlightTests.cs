@@ -24,6 +24,14 @@ public class FlightTests : Play
 		Assert.Equal (((int)aircraft.transform.position.y).ToString (), hud.altitudeTxt.text);
 		Assert.Equal (Color.green, hud.altitudeAirportTxt.color);
 		Assert.True (hud.marker.gameObject.activeSelf && hud.distanceObject.activeSelf && hud.autoPilotBut.activeSelf);
+
+		Do ("tap Main initGameMode", "tap heliRandom selected", "tap levelObj(Clone) startMission 2");
+		Assert.IsType<Helicopter> (aircraft);
+		main.initRandomMission (Aircraft.ANTONOV);
+		Do ("wait 0.1");
+		Assert.IsType<Antonov> (aircraft);
+		Assert.Contains (main.activeMission.spawnAirport, main.gameScreen.antonovLandings);
+		Assert.True (aircraft.isLanded);
 	}
 
 	[Fact]
