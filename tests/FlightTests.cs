@@ -84,6 +84,14 @@ public class FlightTests : Play
 		Assert.Equal ("Landing gear down! Ready to land pilot!", hud.catChatTxt.text);
 	}
 
+	// Degrees between where the game camera looks and the aircraft's look anchor.
+	double ViewTurn ()
+	{
+		Transform cam = main.gameCam.transform;
+		Vector3 look = (aircraft.lookAnchor.position - cam.position).normalized;
+		return System.Math.Acos (Mathf.Clamp (Vector3.Dot (cam.forward, look), -1, 1)) * Mathf.Rad2Deg;
+	}
+
 	[Fact]
 	public void AutopilotTakesOffFliesToTheTargetAndLands ()
 	{
@@ -93,7 +101,10 @@ public class FlightTests : Play
 		Assert.Equal ("I'll take the control *meow", hud.catChatTxt.text);
 		Assert.False (main.gamePad.leftPad.acceptInput);
 		Assert.True (WaitFor (() => !aircraft.wheelDown, 60));
-		Do ("touch 40 0");
+		Do ("wait 0.5");
+		Assert.InRange (ViewTurn (), 0, 1);
+		Do ("touch 40 0", "wait 0.5");
+		Assert.InRange (ViewTurn (), 1.5, 45);
 		Assert.True (WaitFor (() => main.aviationFacts.Contains (hud.catChatTxt.text), 60));
 		Assert.True (WaitFor (() => main.gameScreen.successScreen.gameObject.activeSelf, 300));
 		Assert.Equal (main.activeMission.targetAirport, aircraft.arrivingAirport);
