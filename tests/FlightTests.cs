@@ -209,22 +209,17 @@ public class FlightTests : Play
 		Assert.Equal (main.heliMissions [1].targetAirportID, main.activeMission.targetAirport.airportID);
 	}
 
-	[Fact]
-	public void RingBonusDoublesOnlyWhenAllRingsAreTaken ()
+	[Theory]
+	[InlineData (5, "\nCollected all the rings +10", 10)]
+	[InlineData (3, "\n3 rings +3", 3)]
+	public void RingBonusDoublesOnlyWhenAllRingsAreTaken (int picked, string line, int bonus)
 	{
 		Fly ("privateNormal", 2);
-		main.activeMission.numRingPicked = 5;
-		main.activeMission.flightBonus = 5;
+		main.activeMission.numRingPicked = picked;
+		main.activeMission.flightBonus = picked;
 		Arrive ();
-		Assert.EndsWith ("\nCollected all the rings +10", main.gameScreen.successScreen.gainedTimeText.text);
-		Assert.Equal (100000 + 40 + 10, main.flightTime);
-
-		Fly ("privateNormal", 2);
-		main.activeMission.numRingPicked = 3;
-		main.activeMission.flightBonus = 3;
-		Arrive ();
-		Assert.EndsWith ("\n3 rings +3", main.gameScreen.successScreen.gainedTimeText.text);
-		Assert.Equal (100000 + 40 + 3, main.flightTime);
+		Assert.EndsWith (line, main.gameScreen.successScreen.gainedTimeText.text);
+		Assert.Equal (100000 + 40 + bonus, main.flightTime);
 	}
 
 	[Fact]
