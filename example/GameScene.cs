@@ -32,6 +32,7 @@ public static class GameScene
 
 		main.weather = Add<Weather> ("weather", m);
 		Fill (main.weather);
+		main.weather.sand.enableEmission = false;
 
 		main.mainMenu = Add<MainMenu> ("mainMenu", m);
 		Fill (main.mainMenu);
@@ -86,10 +87,11 @@ public static class GameScene
 		for (int i = 0; i < spawns.Length; i++) {
 			Vector3 s = spawns [i], f = ways [i];
 			// the runway reaches 300 m behind spawnPos and 500 m ahead of it; planes land coming back from ahead
+			// it is 60 m wide: the helicopter's autopilot coasts up to some 30 m past the anchor before it sets down
 			Vector3 c = s + f * 100;
 			bool alongX = f.x != 0;
 			AirportData a = Add<AirportData> ("airport" + (i + 1), w, c.x, s.y - 5, c.z);
-			Box (a.gameObject, alongX ? new Vector3 (800, 10, 30) : new Vector3 (30, 10, 800), "Landing");
+			Box (a.gameObject, alongX ? new Vector3 (800, 10, 60) : new Vector3 (60, 10, 800), "Landing");
 			a.spawnPos = Obj ("spawnPos", a.transform).transform;
 			a.spawnPos.position = s;
 			a.spawnPos.rotation = Quaternion.LookRotation (f);
@@ -134,6 +136,10 @@ public static class GameScene
 			mo.timer = 300;
 			mo.numRings = i % 3 == 1 ? 5 : 0;
 			mo.weather = i % 4 == 3 ? 1 + i / 4 : 0;
+			GameObject hide = Obj ("levelEndHide", mo.transform, 923, 300, -300);
+			hide.layer = 2;
+			hide.AddComponent<LevelEndHide> ();
+			Box (hide, new Vector3 (200, 600, 200), "Untagged", true);
 			if (i == 5 || i == 12) {
 				mo.emergencyTimer = 20;
 				mo.missionDesc += " (emergency)";
@@ -147,6 +153,7 @@ public static class GameScene
 		Transform t = gs.transform;
 		Hud hud = gs.HUD = Add<Hud> ("HUD", t);
 		Fill (hud);
+		Nest (gs.gameObject, hud.catChatTxt);
 		Nest (hud.warningDisplay, hud.warningTxt);
 		Nest (hud.landingGearObject, hud.landingGearStateTxt);
 		Nest (hud.distanceObject, hud.distanceTxt);
@@ -189,10 +196,6 @@ public static class GameScene
 		wp.range = 300;
 		wp.weatherType = 1;
 		gs.weatherPoints = new [] { wp };
-		GameObject hide = Obj ("levelEndHide", t, 923, 300, -300);
-		hide.layer = 2;
-		hide.AddComponent<LevelEndHide> ();
-		Box (hide, new Vector3 (200, 600, 200), "Untagged", true);
 
 		gs.missionMain = Prefab ("missionMain").AddComponent<MissionObject> ();
 		gs.privatePlane = Plane<PropellerPlane> ("privatePlane", 40, 16, 1);
@@ -200,6 +203,7 @@ public static class GameScene
 		gs.privatePlane.dustGround = Add<ParticleSystem> ("dustGround", gs.privatePlane.transform, 0, -1.5f, 0);
 		Helicopter heli = gs.helicopter = Plane<Helicopter> ("helicopter", 45, 0, 0);
 		heli.isVotl = true;
+		heli.accelerationFoward = 4;
 		heli.topRotor = Obj ("topRotor", heli.model, 0, 1.5f, 0).transform;
 		heli.sideRotor = Obj ("sideRotor", heli.model, 0.3f, 1, -5).transform;
 		speedLimiter limit = heli.gameObject.AddComponent<speedLimiter> ();
@@ -274,7 +278,7 @@ public static class GameScene
 		gameModeScreen gm = Add<gameModeScreen> ("gameMode", parent);
 		Fill (gm);
 		string[] kinds = { "heli", "private", "commercial", "cargo" }, modes = { "Normal", "Free", "Random" };
-		int[,] required = { { 0, 300, 500 }, { 0, 0, 200 }, { 800, 1200, 1500 }, { 2000, 2500, 3000 } };
+		int[,] required = { { 0, 300, 500 }, { 0, 0, 1000 }, { 800, 1200, 1500 }, { 2000, 2500, 3000 } };
 		int[] types = { Aircraft.HELICOPTER, Aircraft.PRIVATE_PLANE, Aircraft.AIRLINER, Aircraft.ANTONOV };
 		int[] modeIds = { 0, 2, 1 }; // campaign, free flight, random
 		List<gameModeSelector> all = new List<gameModeSelector> ();
@@ -428,7 +432,7 @@ public static class DemoScene
 		d.moreGames = GameScene.MoreGames (d.transform);
 		d.dynamicAds = GameScene.DynamicAd (d.transform);
 		GameScene.Add<ResetExplosion> ("ResetExplosion");
-		GameScene.Add<ParticleSystem> ("Explosion");
+		GameScene.Add<ParticleSystem> ("Explosion").loop = false;
 		Engine.Load ();
 	}
 }

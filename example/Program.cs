@@ -117,7 +117,10 @@ public static class Program
 		if (!g.activeSelf)
 			return;
 		tk2dTextMesh text = g.GetComponent<tk2dTextMesh> ();
-		Engine.Log (new string (' ', depth * 2) + g.name + (text != null ? ": " + text.text.Replace ("\n", "\\n") : ""));
+		ParticleSystem system = g.GetComponent<ParticleSystem> ();
+		ParticleEmitter emitter = g.GetComponent<ParticleEmitter> ();
+		bool particles = system != null && system.isPlaying && system.enableEmission || emitter != null && emitter.emit;
+		Engine.Log (new string (' ', depth * 2) + g.name + (text != null ? ": " + text.text.Replace ("\n", "\\n") : "") + (particles ? " [particles on]" : ""));
 		for (int i = 0; i < g.transform.childCount; i++)
 			Show (g.transform.GetChild (i).gameObject, depth + 1);
 	}

@@ -25,11 +25,14 @@ namespace UnityEngine
 		public void Play () { isPlaying = clip != null; }
 	}
 
+	// Plays from the moment it is made, as Unity plays a system on awake; one that does not loop stops after its duration.
 	public class ParticleSystem : Component
 	{
-		public bool enableEmission = true, isPlaying;
+		public bool enableEmission = true, loop = true;
 		public float duration = 1;
-		public void Play () { isPlaying = true; }
+		float playedAt = Time.time;
+		public bool isPlaying { get { return loop || Time.time < playedAt + duration; } }
+		public void Play () { playedAt = Time.time; }
 	}
 
 	public class ParticleEmitter : Component

@@ -52,7 +52,10 @@ public class FlightTests : Play
 		Do ("pad right 0 1", "wait 5");
 		Assert.False (aircraft.isLanded);
 		Assert.InRange (aircraft.transform.position.y, ground + 10, ground + 100);
-		Do ("pad right 0 -1", "wait 3");
+		Do ("pad left 0 -1", "wait 8");
+		Vector3 velocity = aircraft.rigidbody.velocity;
+		Assert.InRange (new Vector2 (velocity.x, velocity.z).magnitude, 30, 35.5);
+		Do ("pad left up", "pad right 0 -1", "wait 3");
 		Assert.InRange (aircraft.rigidbody.velocity.y, -100, -1);
 	}
 
@@ -114,25 +117,35 @@ public class FlightTests : Play
 		Do ("tap gameScreen toggleAutoPilot", "tap gameScreen toggleAutoPilot");
 		Assert.Equal ("OFF", hud.autoPilotTxt.text);
 		Assert.True (main.gamePad.leftPad.acceptInput);
+
+		Fly ("heliNormal", 3);
+		Do ("tap gameScreen toggleAutoPilot");
+		Assert.True (WaitFor (() => main.gameScreen.successScreen.gameObject.activeSelf, 150));
 	}
 
 	[Fact]
 	public void LandingAtTheTargetWithWheelsDownShowsTheSuccessScreenAndSavesProgress ()
 	{
-		Fly ("privateNormal");
+		Start ();
+		Do ("tap Main initGameMode", "tap privateNormal selected", "tap levelObj(Clone) startMission 1");
 		OverRunway (main.activeMission.targetAirport);
 		Assert.True (WaitFor (() => hud.catChatTxt.text == "Touchdown! *meow*", 5));
 		Assert.True (WaitFor (() => hud.catChatTxt.text.StartsWith ("Pilot, arrived at " + main.activeMission.targetAirport.locationName), 20));
 		Assert.True (WaitFor (() => main.gameScreen.successScreen.gameObject.activeSelf, 5));
+		Assert.True (hud.catChatTxt.gameObject.activeInHierarchy);
 		SuccessScreen success = main.gameScreen.successScreen;
 		Assert.Equal ("You earned: 20 Flying Time", success.gainedTimeText.text);
 		Do ("wait 1");
-		Assert.Equal ("Total: 100020 Flying Time", success.totalTimeText.text);
+		Assert.Equal ("Total: 20 Flying Time", success.totalTimeText.text);
 		Assert.Equal (1, main.privateCompleted);
 		Assert.Contains ("House advert shown: market://details?id=com.example.busdriver", log);
 
+		Do ("tap Main nextLevel");
+		Assert.Equal ("privateMission2(Clone)", main.activeMission.name);
+		Assert.False (hud.catChatTxt.gameObject.activeSelf);
+
 		Program.Start (false);
-		Assert.Equal (100020, main.flightTime);
+		Assert.Equal (20, main.flightTime);
 		Assert.Equal (1, main.privateCompleted);
 	}
 
@@ -242,7 +255,11 @@ public class FlightTests : Play
 		Vector3[] crashes = { new Vector3 (40, 60, 1100), new Vector3 (300, 35, 300), new Vector3 (0, 200, -120) };
 		int[] states = { Aircraft.HIT_GROUND, Aircraft.HIT_WATER, Aircraft.FALLING };
 		for (int i = 0; i < 3; i++) {
-			Fly ("privateNormal");
+			if (i == 0)
+				Fly ("privateNormal");
+			else
+				Do ("tap gameScreen backToMenu", "tap levelObj(Clone) startMission 1");
+			Assert.NotNull (GameObject.Find ("levelEndHide"));
 			TakeOff ();
 			Do ("pad right up", "pad left 0 -1");
 			aircraft.transform.position = crashes [i];
@@ -306,12 +323,12 @@ public class FlightTests : Play
 		WeatherPoint point = Object.FindObjectsOfType<WeatherPoint> () [0];
 		point.init ();
 		aircraft.transform.position = point.transform.position;
-		Assert.True (WaitFor (() => main.weather.rain.emit, 6));
+		Assert.True (WaitFor (() => Shown ("rain").Contains ("rain [particles on]"), 6));
 		aircraft.transform.position = point.transform.position + new Vector3 (point.range + 200, 0, 0);
-		Assert.True (WaitFor (() => !main.weather.rain.emit, 6));
+		Assert.True (WaitFor (() => Shown ("rain").Contains ("rain"), 6));
 
 		Fly ("privateNormal", 12);
-		Assert.True (main.weather.sand.enableEmission);
+		Assert.Contains ("sand [particles on]", Shown ("sand"));
 		Do ("wait 1");
 		Assert.True (main.activeMission.forceShake > 0);
 	}

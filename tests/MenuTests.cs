@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -144,7 +145,7 @@ public class MenuTests : Play
 		Assert.Equal (15, tiles.Length);
 		int[] rewards = tiles.Select (t => t.mission.flightReward).ToArray ();
 		Assert.Equal (rewards.OrderBy (r => r), rewards);
-		Assert.Equal ((int)(rewards [14] * 2.5f) + 200, tiles [14].mission.flightRequirement);
+		Assert.Equal ((int)(rewards [14] * 2.5f) + 1000, tiles [14].mission.flightRequirement);
 		Assert.All (tiles, t => Assert.Equal (main.gameScreen.privatePlane, t.mission.mainAircraft));
 
 		Do ("tap levelSelect changeAircraft");
@@ -156,6 +157,14 @@ public class MenuTests : Play
 		Do ("tap levelSelect freeFlight");
 		Assert.IsType<Jetplane> (aircraft);
 		Assert.True (main.activeMission.freeFlight);
+
+		Do ("tap Main initGameMode", "tap privateRandom selected");
+		tiles = Children<LevelSelectObject> (main.levelSelect.holder);
+		Do ("tap levelObj(Clone) startMission " + (Array.FindIndex (tiles, t => t.numText.text == "1") + 1));
+		main.gameScreen.setupSuccessScreen ();
+		Do ("tap Main nextLevel");
+		Assert.Equal (1, main.levelSelect.levelSelected);
+		Assert.Equal (tiles.Single (t => t.numText.text == "2").mission.missionDesc, main.activeMission.missionDesc);
 	}
 
 	[Fact]
@@ -224,9 +233,8 @@ public class MenuTests : Play
 		Assert.Equal (2, log.Count (l => l.StartsWith ("House advert shown")));
 		Do ("tap demo moreGamesScreen", "wait 0.1");
 		Assert.Equal (3, Children<AdvertDisplay> (GameObject.Find ("holder").transform).Length);
-		ParticleSystem explosion = GameObject.Find ("Explosion").GetComponent<ParticleSystem> ();
-		explosion.isPlaying = false;
-		Do ("wait 2.1");
-		Assert.True (explosion.isPlaying);
+		Assert.Contains ("Explosion", Shown ("Explosion"));
+		Do ("wait 1");
+		Assert.Contains ("Explosion [particles on]", Shown ("Explosion"));
 	}
 }

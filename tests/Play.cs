@@ -64,6 +64,14 @@ public class Play
 		Assert.True (WaitFor (() => !aircraft.isLanded && aircraft.transform.position.y > 70, 60));
 	}
 
+	// What show prints for the first active object of that name.
+	protected List<string> Shown (string name)
+	{
+		log.Clear ();
+		Do ("show " + name);
+		return log.ToList ();
+	}
+
 	protected T[] Children<T> (Transform parent) where T : Component
 	{
 		return Enumerable.Range (0, parent.childCount).Select (i => parent.GetChild (i).GetComponent<T> ()).Where (c => c != null).ToArray ();

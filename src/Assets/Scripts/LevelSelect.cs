@@ -136,6 +136,7 @@ public class LevelSelect : MonoBehaviour {
 			
 			for (int i=0; i < 15; i++) {
 				LevelSelectObject obj = levelSelectors[i];
+				obj.Queue = i;
 				
 				if (i> Random.Range(0,2)) {
 					obj.mission.flightRequirement+= Mathf.FloorToInt(addRequirement);
@@ -249,6 +250,7 @@ public class LevelSelect : MonoBehaviour {
 			}
 		} else {
 			levelSelected++;
+			levelSelectors[levelSelected].init();
 			levelSelectors[levelSelected].startMission();
 		}
 	}
