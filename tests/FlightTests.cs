@@ -313,6 +313,7 @@ public class FlightTests : Play
 		Fly ("privateNormal", 2);
 		TakeOff ();
 		bonusRing ring = Object.FindObjectsOfType<bonusRing> () [0];
+		Assert.Equal (Vector3.one * aircraft.ringSize, ring.transform.localScale);
 		aircraft.transform.position = ring.transform.position;
 		Do ("wait 0.1");
 		Assert.Equal (1, main.activeMission.numRingPicked);

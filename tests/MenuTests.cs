@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,7 +13,14 @@ public class MenuTests : Play
 		InHouseAds ads = new GameObject ("InHouseAds").AddComponent<InHouseAds> ();
 		Engine.Load ();
 		ads.url = GameScene.AdvertsUrl ();
-		ads.GetXMLFromServer ();
+		// a device whose locale writes decimals with a comma
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("fr-FR");
+		try {
+			ads.GetXMLFromServer ();
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.True (ads.ready);
 		Assert.Equal (6, ads.adverts.Count);
 		AdvertData[] icons = ads.getAdverts ("IconAdvert").ToArray ();

@@ -99,7 +99,7 @@ public class Antonov: Aircraft {
 	public override void customHideLandingDust () {
 		dustGroundA.enableEmission = false;
 		dustGroundB.enableEmission = false;
-		base.customShowLandingDust ();
+		base.customHideLandingDust ();
 	}
 	
 	public override void landingGearToggle () {

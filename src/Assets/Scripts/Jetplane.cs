@@ -93,7 +93,7 @@ public class Jetplane: Aircraft {
 	public override void customHideLandingDust () {
 		dustGroundA.enableEmission = false;
 		dustGroundB.enableEmission = false;
-		base.customShowLandingDust ();
+		base.customHideLandingDust ();
 	}
 	
 	public override void landingGearToggle () {

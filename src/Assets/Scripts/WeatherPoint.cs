@@ -38,7 +38,7 @@ public class WeatherPoint : MonoBehaviour {
 					if(Main.instance.activeMission.weather==weatherType){
 					
 					}else{
-						Main.instance.weather.initWeather(Weather.CLEAR);
+						Main.instance.weather.initWeather(Main.instance.activeMission.weather);
 					}
 					currentActive=false;
 				}

@@ -22,7 +22,7 @@ public class bonusRing : MonoBehaviour {
 	
 	public void setup(float scale,int _value){
 		value=_value;
-		transform.localScale=Vector2.one*scale;
+		transform.localScale=Vector3.one*scale;
 		
 		Vector3 pos1=transform.position-transform.right*scale;
 		Vector3 pos2=transform.position;
@@ -49,7 +49,7 @@ public class bonusRing : MonoBehaviour {
 		if(Physics.Raycast(start,direction,out hit,distance)){
 			return hit.point.y;
 		}
-		return 0;
+		return start.y;
 	}
 	
 	public void init(){

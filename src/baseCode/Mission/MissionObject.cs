@@ -156,12 +156,12 @@ public class MissionObject : MonoBehaviour {
 				pos.y += heightOffset;
 				
 				
-				heightOffset += Random.Range(-1,1)*aircraft.maxUpSpeed;
+				heightOffset += Random.Range(-1,2)*aircraft.maxUpSpeed;
 				
 				bonusRing curRing = (bonusRing) MonoBehaviour.Instantiate(Main.instance.ring, pos, rot);
 				curRing.transform.parent = transform;
 				// extra sideways shift to diversify ring positions
-				curRing.transform.position = curRing.transform.position + curRing.transform.right * aircraft.maxUpSpeed * (float) Random.Range(-1,1);
+				curRing.transform.position = curRing.transform.position + curRing.transform.right * aircraft.maxUpSpeed * (float) Random.Range(-1,2);
 				
 				curRing.setup(aircraft.ringSize,1+targetAirport.difficulty);
 				

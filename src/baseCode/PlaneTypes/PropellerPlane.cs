@@ -29,6 +29,6 @@ public class PropellerPlane : Aircraft {
 	{
 		dustGround.enableEmission = false;
 		
-		base.customShowLandingDust ();
+		base.customHideLandingDust ();
 	}
 }

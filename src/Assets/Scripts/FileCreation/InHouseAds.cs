@@ -28,8 +28,8 @@ public class AdvertData
 		adURL = data.GetAttribute ("adurl");
 		imgURL = data.GetAttribute ("imgurl");
 		hd = (data.GetAttribute ("hd") == "true");
-		x = float.Parse (data.GetAttribute ("x"));
-		y = float.Parse (data.GetAttribute ("y"));
+		x = float.Parse (data.GetAttribute ("x"), System.Globalization.CultureInfo.InvariantCulture);
+		y = float.Parse (data.GetAttribute ("y"), System.Globalization.CultureInfo.InvariantCulture);
 		active = int.Parse (data.GetAttribute ("active"));
 
 		slot = slotid;

@@ -78,7 +78,8 @@ public class MoreGamesPage : MonoBehaviour
 
 	IEnumerator showPanel ()
 	{
-		yield return Input.touchCount > 0;
+		while (Input.touchCount > 0)
+			yield return null;
 
 		holder.SetActive (true);
 	}
