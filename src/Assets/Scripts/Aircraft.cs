@@ -155,7 +155,7 @@ public float ringSize = 13;
 		Main.instance.soundHandler.playMusic(Main.instance.soundHandler.gameDangerMusic);
 		Main.instance.soundHandler.playAudio(Main.instance.soundHandler.engineExplode, transform.position);
 		Main.instance.gameScreen.HUD.updateWarning("ENGINE FAIL");
-		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Engine failure! Emergency landing",0);
+		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Engine failure! Emergency landing",Hud.NORMAL);
 		
 		isEngineFail = true;
 		engineFail.SetActive(true);
@@ -186,16 +186,16 @@ public float ringSize = 13;
 		
 	}
 	public virtual void customCrashGround(){
-		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Everyone is ok, don't do it again!",1);
+		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Everyone is ok, don't do it again!",Hud.SCARED);
 		Debug.Log("custom crash ground aircraft");
 	}
 	public virtual void customFalling(){
-		Main.instance.gameScreen.HUD.updateCatChat("Pilot! We crashed! No! I have 12 kittens!!",1);
+		Main.instance.gameScreen.HUD.updateCatChat("Pilot! We crashed! No! I have 12 kittens!!",Hud.SCARED);
 		Debug.Log("custom falling aircraft");
 	}
 	public virtual void customFuelEmpty(){
 		Main.instance.soundHandler.playMusic(Main.instance.soundHandler.gameDangerMusic);
-		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Out of fuel!!",1);
+		Main.instance.gameScreen.HUD.updateCatChat("Pilot! Out of fuel!!",Hud.SCARED);
 		Debug.Log("custom empty fuel aircraft");
 	}
 	
@@ -211,10 +211,10 @@ public float ringSize = 13;
 			autoPilotState = 2;
 			}
 				
-				Main.instance.gameScreen.HUD.updateCatChat("I'll take the control *meow",0);
+				Main.instance.gameScreen.HUD.updateCatChat("I'll take the control *meow",Hud.NORMAL);
 		} else {
 			Main.instance.gameScreen.HUD.autoPilotTxt.text = "OFF";
-			Main.instance.gameScreen.HUD.updateCatChat("I'm trusting you with my 9 lives *meow",0);
+			Main.instance.gameScreen.HUD.updateCatChat("I'm trusting you with my 9 lives *meow",Hud.NORMAL);
 		}
 		
 		Main.instance.gamePad.rightPad.acceptInput = Main.instance.gamePad.leftPad.acceptInput = !autoPilot;
@@ -226,7 +226,7 @@ void OnCollisionEnter(Collision collision){
 			// attempt to land
 			if (isEngineFail && wheelDown){
 				if (collision.contacts[0].thisCollider.CompareTag("Wheel") || collision.contacts[0].otherCollider.CompareTag("Wheel")){
-					Main.instance.gameScreen.HUD.updateCatChat("Eeek!",1);
+					Main.instance.gameScreen.HUD.updateCatChat("Eeek!",Hud.SCARED);
 					Main.instance.activeMission.forceShake = 0.3f;
 					if (!isLanded && !isVotl){
 						Main.instance.soundHandler.playAudio(Main.instance.soundHandler.touchDown, transform.position);
@@ -242,7 +242,7 @@ void OnCollisionEnter(Collision collision){
 			// attempt to land
 			if (isEngineFail){
 				if (collision.contacts[0].thisCollider.CompareTag("Wheel") || collision.contacts[0].otherCollider.CompareTag("Wheel")){
-					Main.instance.gameScreen.HUD.updateCatChat("Eeek! I hate getting my paws wet!",1);
+					Main.instance.gameScreen.HUD.updateCatChat("Eeek! I hate getting my paws wet!",Hud.SCARED);
 					Main.instance.activeMission.forceShake = 0.3f;
 					this.rigidbody.drag = this.rigidbody.angularDrag = 2.0f;
 					if (!isLanded){
@@ -698,7 +698,7 @@ float factsTimer;
 						
 					}
 						if (factsTimer <= 0){
-							Main.instance.gameScreen.HUD.updateCatChat(Main.instance.aviationFacts[Random.Range(0,Main.instance.aviationFacts.Length)],0);
+							Main.instance.gameScreen.HUD.updateCatChat(Main.instance.aviationFacts[Random.Range(0,Main.instance.aviationFacts.Length)],Hud.NORMAL);
 							
 							factsTimer = 30;
 						} else
@@ -886,10 +886,10 @@ float factsTimer;
 // 						update arrived
 						if (arrived){
 							if (isEngineFail){
-								Main.instance.gameScreen.HUD.updateCatChat("Hard landing, but you did it! Awesome!",0);
+								Main.instance.gameScreen.HUD.updateCatChat("Hard landing, but you did it! Awesome!",Hud.NORMAL);
 							} else {
 								rigidbody.drag = rigidbody.angularDrag = 100.0f;
-								Main.instance.gameScreen.HUD.updateCatChat("Pilot, arrived at "+ arrivingAirport.locationName + ", Good flying!",2);
+								Main.instance.gameScreen.HUD.updateCatChat("Pilot, arrived at "+ arrivingAirport.locationName + ", Good flying!",Hud.ANNOUNCE);
 							}
 							
 							if (!inWater && !isVotl){

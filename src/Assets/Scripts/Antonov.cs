@@ -7,7 +7,7 @@ public class Antonov: Aircraft {
 	
 	
 	void Start () {
-		aircraftType =3;
+		aircraftType =ANTONOV;
 	}
 
 	public GameObject animObject;
@@ -66,11 +66,11 @@ public class Antonov: Aircraft {
 				animObject.animation["Base Stack"].speed =0;
 				if (wheelDown) {
 					animObject.animation["Base Stack"].time =0;
-					Main.instance.gameScreen.HUD.updateCatChat("Landing gear down! Ready to land pilot!",0);
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear down! Ready to land pilot!",Hud.NORMAL);
 					
 				} else {
 					animObject.animation["Base Stack"].time =closeState;
-					Main.instance.gameScreen.HUD.updateCatChat("Landing gear up!",0);
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear up!",Hud.NORMAL);
 					
 				}
 				if (wheelDown) {

@@ -11,7 +11,7 @@ public class Helicopter : Aircraft {
 	void Start () {
 		isVotl = true;
 		fixedWheel =	wheelDown = true;
-		aircraftType = 0;
+		aircraftType = HELICOPTER;
 	}
 	
 	void Update () {

@@ -5,7 +5,7 @@ public class Jetplane: Aircraft {
 	
 	
 	void Start () {
-		aircraftType = 2;
+		aircraftType = AIRLINER;
 	}
 	
 	public GameObject animObject;
@@ -60,11 +60,11 @@ public class Jetplane: Aircraft {
 				animObject.animation["Base Stack"].speed =0;
 				if (wheelDown) {
 					animObject.animation["Base Stack"].time =0;
-					Main.instance.gameScreen.HUD.updateCatChat("Landing gear down! Ready to land pilot!",0);
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear down! Ready to land pilot!",Hud.NORMAL);
 					
 				} else {
 					animObject.animation["Base Stack"].time =closeState;
-					Main.instance.gameScreen.HUD.updateCatChat("Landing gear up!",0);
+					Main.instance.gameScreen.HUD.updateCatChat("Landing gear up!",Hud.NORMAL);
 					
 				}
 				if (wheelDown) {

@@ -140,7 +140,7 @@ public class Main : MonoBehaviour {
 			activeMission.end();
 
 		if (missionTarget == null) {
-			activeMission = gameScreen.generateRandomMission (2);
+			activeMission = gameScreen.generateRandomMission (Aircraft.AIRLINER);
 		} else {
 			activeMission = (MissionObject) MonoBehaviour.Instantiate(missionTarget);
 		}
@@ -167,7 +167,7 @@ public class Main : MonoBehaviour {
 		activeMission.timer = activeMission.emergencyTimer = int.MaxValue;
 		activeMission.flightReward=0;
 		activeMission.numRings=0;
-		activeMission.weather=0;
+		activeMission.weather=Weather.CLEAR;
 		activeMission.missionDesc="Free Flight";
 		activeMission.targetAirport = null;
 		startGame();

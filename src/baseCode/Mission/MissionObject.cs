@@ -206,19 +206,19 @@ public class MissionObject : MonoBehaviour {
 				
 				if(forceWheelTimer>0.0f){
 					forceWheelTimer -= Time.deltaTime;
-					matchCameraMode = 2;
+					matchCameraMode = GameScreen.LANDING_CAMERA;
 				}
 				
 				Vector3 camTarget; Transform lookTarget;
 				switch(matchCameraMode){
-				case 0:
+				case GameScreen.BACK_CAMERA:
 					camTarget = aircraft.cameraAnchor.position;
 					lookTarget = aircraft.lookAnchor;
 					attachMode = aircraft.attachMode;
 					
 					isPilot = true;
 					break;
-				case 1:
+				case GameScreen.COCKPIT_CAMERA:
 					camTarget = aircraft.cockpitAnchor.position;
 					lookTarget = aircraft.cockpitAnchor.transform;
 					attachMode = true;
@@ -408,7 +408,7 @@ public class MissionObject : MonoBehaviour {
 						}
 						
 						if(approachAirportChat){
-							Main.instance.gameScreen.HUD.updateCatChat("Pilot!, We are approaching "+targetAirport.locationName+", Prepare for landing!",2);
+							Main.instance.gameScreen.HUD.updateCatChat("Pilot!, We are approaching "+targetAirport.locationName+", Prepare for landing!",Hud.ANNOUNCE);
 							approachAirportChat = false;
 						}
 					}else{
@@ -436,7 +436,7 @@ public class MissionObject : MonoBehaviour {
 						
 					if(touchDownAirportChat){
 						if(aircraft.isLanded && aircraft.arrivingAirport!=null && targetAirport.locationName == aircraft.arrivingAirport.locationName){
-							Main.instance.gameScreen.HUD.updateCatChat("Touchdown! *meow*",0);
+							Main.instance.gameScreen.HUD.updateCatChat("Touchdown! *meow*",Hud.NORMAL);
 							touchDownAirportChat = false;
 						}
 					}

@@ -6,7 +6,7 @@ public class PropellerPlane : Aircraft {
 
 	void Start(){
 		fixedWheel = wheelDown = true;
-		aircraftType = 1;
+		aircraftType = PRIVATE_PLANE;
 	}
 	
 	void Update(){
