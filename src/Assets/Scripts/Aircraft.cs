@@ -391,9 +391,9 @@ float boostDuration;
 float factsTimer;
 	public void addBoost (float _boostDuration){
 		if (state == NORMAL){
-		ParticleSystem equipment = (ParticleSystem)Instantiate(Main.instance.boostEffect, transform.position , transform.rotation);
-		equipment.transform.parent = transform;
-		Destroy(equipment.gameObject, equipment.duration);
+		ParticleSystem effect = (ParticleSystem)Instantiate(Main.instance.boostEffect, transform.position , transform.rotation);
+		effect.transform.parent = transform;
+		Destroy(effect.gameObject, effect.duration);
 		boostDuration = _boostDuration;
 		}
 	}

@@ -18,7 +18,7 @@ public class Antonov: Aircraft {
 	
 	float closeState;
 	float deployTimer;
-	bool targetWHeelDown;
+	bool targetWheelDown;
 	
 	public override void customInit () {
 		landingGearSound = Main.instance.soundHandler.setAudioSource(Main.instance.soundHandler.landingGear, gameObject);
@@ -36,7 +36,7 @@ public class Antonov: Aircraft {
 			animObject.animation["Base Stack"].time =closeState;
 			wheelDown = false;
 		}
-		targetWHeelDown = wheelDown;
+		targetWheelDown = wheelDown;
 		animObject.animation.Play();
 		if (wheelDown) {
 				Main.instance.gameScreen.HUD.landingGearStateTxt.text = "ON";
@@ -62,7 +62,7 @@ public class Antonov: Aircraft {
 		if (deployTimer> 0) {
 			deployTimer-= Time.deltaTime;
 			if (deployTimer <= 0) {
-				wheelDown = targetWHeelDown;
+				wheelDown = targetWheelDown;
 				animObject.animation["Base Stack"].speed =0;
 				if (wheelDown) {
 					animObject.animation["Base Stack"].time =0;
@@ -104,8 +104,8 @@ public class Antonov: Aircraft {
 	
 	public override void landingGearToggle () {
 		if (!isLanded && state == NORMAL) {
-			targetWHeelDown =!targetWHeelDown;
-			if (targetWHeelDown) {
+			targetWheelDown =!targetWheelDown;
+			if (targetWheelDown) {
 				deployTimer = closeState;
 				animObject.animation["Base Stack"].speed =-1;
 				animObject.animation["Base Stack"].time = closeState;

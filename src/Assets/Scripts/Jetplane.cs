@@ -17,7 +17,7 @@ public class Jetplane: Aircraft {
 	float closeState;
 	float deployTimer;
 	
-	bool targetWHeelDown;
+	bool targetWheelDown;
 	
 	public override void customInit () {
 		landingGearSound = Main.instance.soundHandler.setAudioSource(Main.instance.soundHandler.landingGear, gameObject);
@@ -36,7 +36,7 @@ public class Jetplane: Aircraft {
 			animObject.animation["Base Stack"].time =closeState;
 			wheelDown = false;
 		}
-		targetWHeelDown = wheelDown;
+		targetWheelDown = wheelDown;
 		
 		if (wheelDown) {
 				Main.instance.gameScreen.HUD.landingGearStateTxt.text = "ON";
@@ -56,7 +56,7 @@ public class Jetplane: Aircraft {
 		if (deployTimer> 0) {
 			deployTimer-= Time.deltaTime;
 			if (deployTimer <= 0) {
-				wheelDown = targetWHeelDown;
+				wheelDown = targetWheelDown;
 				animObject.animation["Base Stack"].speed =0;
 				if (wheelDown) {
 					animObject.animation["Base Stack"].time =0;
@@ -98,8 +98,8 @@ public class Jetplane: Aircraft {
 	
 	public override void landingGearToggle () {
 		if (!isLanded && state == NORMAL) {
-			targetWHeelDown =!targetWHeelDown;
-			if (targetWHeelDown) {
+			targetWheelDown =!targetWheelDown;
+			if (targetWheelDown) {
 				deployTimer = closeState;
 				animObject.animation["Base Stack"].speed =-1;
 				animObject.animation["Base Stack"].time = closeState;

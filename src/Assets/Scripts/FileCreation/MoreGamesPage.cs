@@ -37,7 +37,7 @@ public class MoreGamesPage : MonoBehaviour
 				for (int i = 0; i < ads.Count; ++i)
 				{
 					float itemX = (i % 2) * 4 - 2f;
-					float itemY = -2 + (Mathf.FloorToInt (i / 2) * -3);
+					float itemY = -2 + ((i / 2) * -3);
 					AdvertDisplay temp = Instantiate (advertIcon) as AdvertDisplay;
 					temp.gameObject.layer = holder.layer;
 					temp.transform.parent = holder.transform;
@@ -101,35 +101,35 @@ public class MoreGamesPage : MonoBehaviour
 			while (tCount > 0)
 			{
 				--tCount;
-				Touch fix = Input.touches [tCount];
+				Touch touch = Input.touches [tCount];
 
-				if (fix.phase == TouchPhase.Began)
+				if (touch.phase == TouchPhase.Began)
 				{
 					if (touchID == -1)
 					{
-						touchID = fix.fingerId;
+						touchID = touch.fingerId;
 						targetLaunch = true;
 						tCount = 0;
 					}
-				} else if (fix.phase == TouchPhase.Moved)
+				} else if (touch.phase == TouchPhase.Moved)
 				{
-					if (touchID == fix.fingerId)
+					if (touchID == touch.fingerId)
 					{
 						if (targetLaunch) 
 						{
-							if (Mathf.Abs (fix.deltaPosition.y) > 0.5f) 
+							if (Mathf.Abs (touch.deltaPosition.y) > 0.5f) 
 							{
 								targetLaunch = false;
 							}
 						}
 						Vector3 pos = holder.transform.position;
-						pos.y = Mathf.Clamp (pos.y + fix.deltaPosition.y * Time.deltaTime, bottom, top);
+						pos.y = Mathf.Clamp (pos.y + touch.deltaPosition.y * Time.deltaTime, bottom, top);
 						holder.transform.position = pos;
 						tCount = 0;
 					}
-				} else if (fix.phase == TouchPhase.Ended)
+				} else if (touch.phase == TouchPhase.Ended)
 				{
-					if (touchID == fix.fingerId)
+					if (touchID == touch.fingerId)
 					{
 						touchID = -1;
 						tCount = 0;
