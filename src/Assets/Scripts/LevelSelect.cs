@@ -139,7 +139,7 @@ public class LevelSelect : MonoBehaviour {
 				obj.Queue = i;
 				
 				if (i> Random.Range(0,2)) {
-					obj.mission.flightRequirement+= Mathf.FloorToInt(addRequirement);
+					obj.mission.flightRequirement+= addRequirement;
 					obj.init();
 				}
 				

@@ -73,7 +73,7 @@ public class VPad : tk2dUIBaseItemControl {
 	void Reset(){
 		isTouching=false;
 		if(resetPos){
-	  		if(handle) handle.localPosition=base.transform.InverseTransformPoint(renderer.bounds.center)+Vector3.back;
+	  		if(handle) handle.localPosition=transform.InverseTransformPoint(renderer.bounds.center)+Vector3.back;
 			returnPosition=position=Vector2.zero;
 		}
 		
@@ -87,7 +87,7 @@ public class VPad : tk2dUIBaseItemControl {
 		isTouching=false;
 		acceptInput=true;
 	
-		if(handle) handle.localPosition=base.transform.InverseTransformPoint(renderer.bounds.center)+Vector3.back;
+		if(handle) handle.localPosition=transform.InverseTransformPoint(renderer.bounds.center)+Vector3.back;
 		returnPosition=position=Vector2.zero;
 		isUp=false;
 		isDown=false;
@@ -110,10 +110,10 @@ public class VPad : tk2dUIBaseItemControl {
 				
 				if(tk2dUIManager.Instance!=null){
 					Camera cam=tk2dUIManager.Instance.GetUICameraForControl(gameObject);
-					Vector3 pt=base.transform.InverseTransformPoint(cam.ScreenToWorldPoint(uiItem.Touch.position));
+					Vector3 pt=transform.InverseTransformPoint(cam.ScreenToWorldPoint(uiItem.Touch.position));
 					pt.z=-1;
-					Vector3 pmin=base.transform.InverseTransformPoint(renderer.bounds.min);
-					Vector3 pmax=base.transform.InverseTransformPoint(renderer.bounds.max);
+					Vector3 pmin=transform.InverseTransformPoint(renderer.bounds.min);
+					Vector3 pmax=transform.InverseTransformPoint(renderer.bounds.max);
 					if(enableX){
 						pt.x=Mathf.Clamp(pt.x,pmin.x,pmax.x);
 					}else{

@@ -161,7 +161,7 @@ public class MissionObject : MonoBehaviour {
 				bonusRing curRing = (bonusRing) MonoBehaviour.Instantiate(Main.instance.ring, pos, rot);
 				curRing.transform.parent = transform;
 				// extra sideways shift to diversify ring positions
-				curRing.transform.position = curRing.transform.position + curRing.transform.right * aircraft.maxUpSpeed * (float) Random.Range(-1,2);
+				curRing.transform.position = curRing.transform.position + curRing.transform.right * aircraft.maxUpSpeed * Random.Range(-1,2);
 				
 				curRing.setup(aircraft.ringSize,1+targetAirport.difficulty);
 				
